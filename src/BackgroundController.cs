@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class BackgroundController : MonoBehaviour
+{
+    public BackgroundType backgroundType;
+
+    public GameObject[] npcs;
+}
