@@ -36,6 +36,7 @@ public class UIGlobalShareScript : MonoBehaviour {
 
 	void ShareButtonDown()
 	{
+		GameControllerScript.Instance.uiManager.clickShare ();
 	}
 
 	void CloseButtonDown()

@@ -39,8 +39,6 @@ public class UIShopGemManager : MonoBehaviour
     {
         GameControllerScript.Instance.uiManager.PlaySound("click");
 
-        PlayerPrefs.DeleteAll();
-
         IAPManager.Instance.BuyProductID(IAPManager.GetProductIdString(gemButton.productId));
     }
 }

@@ -1,0 +1,5 @@
+public enum BackgroundAvaibilityState
+{
+    locked,
+    unlocked
+}

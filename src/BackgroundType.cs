@@ -1,0 +1,5 @@
+public enum BackgroundType
+{
+    bg1,
+    bg2
+}

@@ -1,0 +1,7 @@
+public enum CharacterType
+{
+    mea,
+    bertha,
+    biu,
+    cebol
+}

@@ -1,0 +1,7 @@
+public enum IAPProductIdEnum
+{
+    gems100,
+    gems350,
+    gems750,
+    gems2000
+}

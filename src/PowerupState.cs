@@ -1,0 +1,6 @@
+public enum PowerupState
+{
+    locked,
+    unlocked,
+    bought
+}

@@ -1,0 +1,6 @@
+public enum PowerupType
+{
+    shield,
+    multiplier,
+    revive
+}

@@ -1,0 +1,5 @@
+public enum SceneNameEnum
+{
+    Initialize,
+    Load
+}

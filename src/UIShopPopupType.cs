@@ -1,0 +1,7 @@
+public enum UIShopPopupType
+{
+    powerup,
+    bg,
+    character,
+    achievement
+}
