@@ -37,6 +37,29 @@ namespace Tests
             Commands.Start();
         }
 
+        /// <summary>Changes the save, then starts the program again on it.</summary>
+        public void Saved(Action<SaveData> change)
+        {
+            change(SaveDataManager.data);
+            SaveDataManager.Save();
+            Restart();
+        }
+
+        /// <summary>Start button, and the tutorial's four pages when it shows.</summary>
+        public void StartRound()
+        {
+            Do("click StartButton", "wait 2.5");
+            if (Screen.Contains("[tutorial_1]")) Do("tap", "tap", "tap", "tap");
+        }
+
+        /// <summary>Stands still until hit, and refuses to continue: the game ends.</summary>
+        public void LoseRound()
+        {
+            Assert.True(Until(() => Player.isDeath()));
+            Assert.True(Until(() => Screen.Contains("button NoButton"), 3));
+            Do("click NoButton");
+        }
+
         public void Do(params string[] lines)
         {
             foreach (string line in lines) Assert.Equal("", Commands.Run(line));
@@ -44,12 +67,14 @@ namespace Tests
 
         public string Screen { get { return Commands.Show(); } }
 
-        /// <summary>Plays as a careful player for a while: jumps what comes low, kicks what would hit him in the air.</summary>
-        public void Dodge(float seconds)
+        /// <summary>Plays as a careful player until the condition holds (false after the time given): jumps what
+        /// comes low, kicks what would hit him in the air.</summary>
+        public bool Dodge(Func<bool> until, float seconds = 30)
         {
             var last = new System.Collections.Generic.Dictionary<GameObject, float>();
             for (int frame = (int)Math.Round(seconds * 60); frame > 0; frame--)
             {
+                if (until()) return true;
                 GameObject player = GameObject.FindGameObjectWithTag("Player");
                 Bounds me = player.GetComponent<BoxCollider>().bounds;
                 bool grounded = player.GetComponent<CharacterCollision>().collisions.below;
@@ -64,13 +89,22 @@ namespace Tests
                     float gap = Math.Abs(x - me.center.x) - b.extents.x - me.extents.x;
                     if (vx == 0 || Math.Sign(vx) != Math.Sign(me.center.x - x)) continue;
                     float t = gap / Math.Abs(vx);
+                    bool kickable = o.tag == "Projectile" || o.tag == "ProjectileSoft";
                     bool low = b.min.y < me.min.y + 40 && b.max.y > me.min.y;
-                    if (grounded && low && t > 0.02f && t < 0.2f) tap = true;
-                    if (!grounded && (o.tag == "Projectile" || o.tag == "ProjectileSoft") && t < 0.06f && b.min.y < me.max.y && b.max.y > me.min.y) tap = true;
+                    if (grounded && (low || kickable && b.min.y < me.min.y + 90) && t > 0.02f && t < 0.2f) tap = true;
+                    if (!grounded && kickable && t < 0.06f && b.min.y < me.max.y && b.max.y > me.min.y) tap = true;
                 }
                 if (tap) Host.PressMouse();
                 Host.Step();
             }
+            return until();
+        }
+
+        /// <summary>Lets the game run, with no tap, until the condition holds (false after the time given).</summary>
+        public bool Until(Func<bool> condition, float seconds = 30)
+        {
+            for (int frame = (int)Math.Round(seconds * 60); frame > 0 && !condition(); frame--) Host.Step();
+            return condition();
         }
         public GameControllerScript Controller { get { return GameControllerScript.Instance; } }
         public playerScript Player { get { return GameObject.FindGameObjectWithTag("Player").GetComponent<playerScript>(); } }

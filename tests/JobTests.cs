@@ -1,35 +1,28 @@
 // One short test for each job in ../shared/JOBS.md, played through the example's scenes as a player would.
+using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 namespace Tests
 {
     public class JobTests
     {
-        static void StartRound(Game game)
-        {
-            game.Do("click StartButton", "wait 2.5");
-            if (game.Screen.Contains("[tutorial_1]")) game.Do("tap", "tap", "tap", "tap");
-        }
-
         [Fact]
         public void StartOpensTheTitleWithTheSavedChoices()
         {
             using var game = new Game();
-            SaveDataManager.data.muteSFX = true;
-            SaveDataManager.data.selectedCharacterLeft = "bertha";
-            SaveDataManager.data.coinCounter = 7;
-            SaveDataManager.Save();
-            game.Restart();
+            game.Saved(d => { d.muteSFX = true; d.selectedCharacterLeft = "bertha"; d.coinCounter = 7; d.SetSelectedBackground(BackgroundType.bg2); });
             string screen = game.Screen;
             Assert.Contains("button StartButton", screen);
             Assert.Contains("button SoundButton [sfx_off]", screen);
             Assert.Contains("button MusicButton [music_on]", screen);
             Assert.Contains("world  Bertha (-240, -52)", screen);
+            Assert.Contains("world  Biu (240, -52)", screen);
             Assert.DoesNotContain("world  Mea", screen);
-            Assert.Contains("world  Background_bg1(Clone)", screen);
-            Assert.Equal("7", Game.Find("CoinHUD").GetComponent<UnityEngine.UI.Text>().text);
+            Assert.Contains("world  Background_bg2(Clone)", screen);
+            Assert.Equal("7", Game.Find("CoinHUD").GetComponent<Text>().text);
         }
 
         [Fact]
@@ -43,8 +36,120 @@ namespace Tests
             game.Do("tap", "tap", "tap");
             Assert.DoesNotContain("Tutorial", game.Screen);
             Assert.Equal(0, game.Player.getJumpCount());
-            game.Do("wait 3");
-            Assert.Contains(game.Screen.Split('\n'), l => l.Contains("Hadoken(Clone)") || l.Contains("Fruit(Clone)"));
+            Assert.True(game.Until(() => game.Screen.Contains("Hadoken(Clone)") || game.Screen.Contains("Fruit(Clone)"), 4));
+
+            game.LoseRound();
+            game.Do("wait 5", "click MenuButton", "wait 1", "click TakeBonusButton", "click StartButton", "wait 2.5");
+            Assert.DoesNotContain("Tutorial", game.Screen);
+        }
+
+        [Fact]
+        public void PassingProjectilesScoreOneAndAFinishedSpecialMoveFive()
+        {
+            using var game = new Game();
+            game.Saved(d => { d.playCounter = 1; d.powerupStateDict[PowerupType.shield] = PowerupState.bought; d.selectedPowerup = 0; });
+            game.Do("click TakeBonusButton");
+            game.StartRound();
+            GameControllerScript gc = game.Controller;
+            Assert.True(game.Dodge(() => gc.scorenow == 1));
+            Assert.Contains("text   Score: 1", game.Screen);
+            Assert.True(game.Dodge(() => gc.isSuperMove()));
+            int before = gc.scorenow;
+            Assert.True(game.Dodge(() => !gc.isSuperMove()));
+            Assert.Equal(before + 5, gc.scorenow);
+            Assert.Contains("world  Nice", game.Screen);
+        }
+
+        [Fact]
+        public void TapJumpsAndATapInTheAirKicksAProjectileBackForAGem()
+        {
+            using var game = new Game();
+            game.Saved(d => d.playCounter = 1);
+            game.Do("click TakeBonusButton");
+            game.StartRound();
+            game.Do("tap", "wait 0.2");
+            Assert.True(game.Player.transform.position.y > -50);
+            Assert.Equal(1, game.Player.getJumpCount());
+            game.Do("tap");
+            Assert.Equal(1, game.Player.getSpinKickCount());
+
+            GameControllerScript gc = game.Controller;
+            int gems = SaveDataManager.data.coinCounter, score = 0;
+            Assert.True(game.Dodge(() =>
+            {
+                if (game.Player.getDeflectCount() == 1) return true;
+                score = gc.scorenow;
+                return false;
+            }));
+            Assert.Equal(score + 1, gc.scorenow);
+            Assert.Equal(gems + 1, SaveDataManager.data.coinCounter);
+            Assert.Contains("world  Coin(Clone)", game.Screen);
+        }
+
+        [Theory]
+        [InlineData("mea", "biu", "0_0,1_0,2_0", "Dodge Mea's laser attack")]
+        [InlineData("mea", "biu", "0_3,1_4,2_1", "Dodge Mea's Fireball attack")]
+        [InlineData("mea", "biu", "0_3,1_4,2_1", "Dodge Biu's Triple Attack")]
+        [InlineData("mea", "biu", "0_0,1_0,2_2", "Dodge Biu's Ice Attack")]
+        [InlineData("bertha", "cebol", "0_0,1_7,2_1", "Dodge Bertha's Tennis Attack")]
+        [InlineData("bertha", "cebol", "0_9,1_8,2_1", "Dodge Bertha's Volley Attack")]
+        [InlineData("bertha", "cebol", "0_9,1_8,2_1", "Dodge Duo's Trick Shot")]
+        [InlineData("bertha", "cebol", "0_8,1_9,2_1", "Dodge Duo's Reverse Shot")]
+        public void EachDodgedSpecialMoveCountsForItsMission(string left, string right, string missions, string mission)
+        {
+            using var game = new Game();
+            game.Saved(d =>
+            {
+                d.playCounter = 1;
+                d.selectedCharacterLeft = left;
+                d.selectedCharacterRight = right;
+                d.achievementIndexList = missions.Split(',').ToList();
+                d.powerupStateDict[PowerupType.shield] = PowerupState.bought;
+                d.selectedPowerup = (int)PowerupType.shield;
+            });
+            game.Do("click TakeBonusButton");
+            game.StartRound();
+            Assert.True(game.Dodge(() => game.Screen.Contains("MissionNoticeText: " + mission) || game.Player.isDeath(), 40));
+            Assert.False(game.Player.isDeath());
+        }
+
+        [Fact]
+        public void AHitOffersToContinueAndNoEndsTheGameWithItsScore()
+        {
+            using var game = new Game();
+            game.Saved(d => d.playCounter = 1);
+            game.Do("click TakeBonusButton");
+            game.StartRound();
+            GameControllerScript gc = game.Controller;
+            Assert.True(game.Dodge(() => gc.scorenow >= 2));
+            game.LoseRound();
+            int score = gc.scorenow;
+            Assert.True(game.Until(() => game.Screen.Contains("text   FinalScore: " + score), 6));
+            Assert.Contains("text   BestScore: " + score, game.Screen);
+            Assert.Contains("image  NewBest", game.Screen);
+            Assert.Contains("score " + score + " reported to YOUR_LEADERBOARD_ID_2", game.Log);
+            game.Restart();
+            Assert.Equal(score, SaveDataManager.data.highScore);
+        }
+
+        [Fact]
+        public void YesWatchesAnAdAndRevivesWithTheSameScoreAfterAFighterSwap()
+        {
+            using var game = new Game();
+            game.Saved(d => d.playCounter = 1);
+            game.Do("click TakeBonusButton");
+            game.StartRound();
+            GameControllerScript gc = game.Controller;
+            Assert.True(game.Dodge(() => gc.scorenow >= 2));
+            Assert.True(game.Until(() => game.Player.isDeath()));
+            int score = gc.scorenow;
+            Assert.True(game.Until(() => game.Screen.Contains("button YesButton"), 3));
+            game.Do("click YesButton");
+            Assert.Contains("rewardedVideo ad watched to the end", game.Log);
+            Assert.False(game.Player.isDeath());
+            Assert.True(game.Until(() => game.Screen.Contains("world  Cebol (240, -52)") || game.Screen.Contains("world  Bertha (-240, -52)"), 3));
+            Assert.Equal(score, gc.scorenow);
+            Assert.True(game.Dodge(() => gc.scorenow > score));
         }
     }
 }
