@@ -32,6 +32,8 @@ namespace Tests
             Library.hasInitialized = false;
             Library.hasTriedToAuthorizePlayer = false;
             SceneLoaderManager.lastScene = string.Empty;
+            foreach (string store in new[] { "m_StoreController", "m_StoreExtensionProvider" })
+                typeof(IAPManager).GetField(store, System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, null);
             Host.PersistentDataPath = SaveDir;
             UnityEngine.Random.InitState(seed);
             Commands.Start();
