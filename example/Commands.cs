@@ -53,10 +53,15 @@ namespace Example
             }
         }
 
+        // Screens and dialogs that cover what is behind them: the UI made before them, and the world.
+        static readonly string[] Panels = { "Credits", "Tutorial", "GameOverPage", "MissionPage", "Shop", "GemShop", "ShopPopup", "ContinueBox", "SharePage", "DailyBonus", "RewardPopup" };
+
         static IEnumerable<GameObject> Seen()
         {
-            return Host.SceneObjects.Where(o => o.activeInHierarchy && !(o.GetComponent<Renderer>() is Renderer r && !r.enabled)
-                && Math.Abs(o.transform.position.x) <= 330 && Math.Abs(o.transform.position.y) <= 190);
+            List<GameObject> shown = Host.SceneObjects.Where(o => o.activeInHierarchy && !(o.GetComponent<Renderer>() is Renderer r && !r.enabled)
+                && Math.Abs(o.transform.position.x) <= 330 && Math.Abs(o.transform.position.y) <= 190).ToList();
+            int top = shown.FindLastIndex(o => Panels.Contains(o.name));
+            return top < 0 ? shown : shown.Skip(top).Where(o => o.transform is RectTransform);
         }
 
         /// <summary>The screen as text: texts, buttons and pictures of the UI, then the world's actors.</summary>

@@ -227,10 +227,6 @@ namespace Example
             credits.tag = "Credits";
             Label("CreditsText", credits.transform, 0, 0, "Frontgate Fighters: thanks for playing! Tap to close.");
 
-            Label("Score", canvas, 0, 160, "0").gameObject.tag = "ScoreUI";
-            Text coinHud = Label("CoinHUD", canvas, 230, 162);
-            coinHud.gameObject.tag = "coinTextHUD";
-            coinHud.gameObject.AddComponent<UICointController>().plusButton = Btn("CoinHUDPlus", coinHud.transform, 40, 0);
             ui.scanline = Img("Scanline", canvas, 0, 0, "scanline").gameObject;
             ui.scanline.SetActive(false);
             ui.achievement_ingame = Ui("MissionNotice", canvas, 0, -280);
@@ -302,6 +298,12 @@ namespace Example
             ui.achievement_backBtn = Btn("MissionCloseButton", missions, 0, -110, ui.closeAchievement);
             ui.achievement_backBtn.image.sprite = ui.achievement_back_img[0];
 
+            // the HUD, over the game-over panel
+            Label("Score", canvas, 0, 160, "0").gameObject.tag = "ScoreUI";
+            Text coinHud = Label("CoinHUD", canvas, 230, 162);
+            coinHud.gameObject.tag = "coinTextHUD";
+            coinHud.gameObject.AddComponent<UICointController>().plusButton = Btn("CoinHUDPlus", coinHud.transform, 40, 0);
+
             // popups
             ui.blackscreen = Img("BlackScreen", canvas, 0, 0, null).gameObject;
             ui.blackscreen.SetActive(false);
@@ -357,21 +359,6 @@ namespace Example
             fighters.charNameRight = Img("RightName", fighters.transform, 225, -90, null);
             ui.shopManager.gameObject.SetActive(false);
 
-            ui.shopGemManager = Ui("GemShop", canvas, 0, 0, typeof(UIShopGemManager)).GetComponent<UIShopGemManager>();
-            ui.shopGemManager.closeButton = Btn("GemShopCloseButton", ui.shopGemManager.transform, -280, 150);
-            ui.shopGemManager.gemButtonList = new[] { (100, 0.99f), (350, 2.99f), (750, 4.99f), (2000, 9.99f) }.Select((pack, i) =>
-            {
-                UIShopGemButtonController b = Btn("Gems" + pack.Item1 + "Button", ui.shopGemManager.transform, -225 + i * 150, 20).gameObject.AddComponent<UIShopGemButtonController>();
-                b.numGem = pack.Item1;
-                b.price = pack.Item2;
-                b.productId = (IAPProductIdEnum)i;
-                b.numGemText = Label("Gems" + pack.Item1 + "Amount", b.transform, 0, 25);
-                b.priceText = Label("Gems" + pack.Item1 + "Price", b.transform, 0, -25);
-                return b;
-            }).ToArray();
-            Btn("RestoreButton", ui.shopGemManager.transform, 0, -100, () => IAPManager.Instance.RestorePurchases());
-            ui.shopGemManager.gameObject.SetActive(false);
-
             ui.shopPopup = Ui("ShopPopup", canvas, 0, 0, typeof(UIShopPopup)).GetComponent<UIShopPopup>();
             Transform popup = ui.shopPopup.transform;
             ui.shopPopup.descText = Ui("PopupText", popup, 0, 40, typeof(TextMeshProUGUI)).GetComponent<TextMeshProUGUI>();
@@ -384,6 +371,22 @@ namespace Example
             ui.shopPopup.cancelButton = Btn("PopupCancelButton", popup, -60, -50, ui.hideShopPopUp);
             ui.shopPopup.okButton = Btn("PopupOkButton", popup, 60, -50, ui.shopPopupOkButtonDown);
             ui.shopPopup.gameObject.SetActive(false);
+
+            ui.shopGemManager = Ui("GemShop", canvas, 0, 0, typeof(UIShopGemManager)).GetComponent<UIShopGemManager>();
+            ui.shopGemManager.closeButton = Btn("GemShopCloseButton", ui.shopGemManager.transform, -280, 150);
+            Label("GemShopGems", ui.shopGemManager.transform, 230, 162).gameObject.tag = "coinTextHUD";
+            ui.shopGemManager.gemButtonList = new[] { (100, 0.99f), (350, 2.99f), (750, 4.99f), (2000, 9.99f) }.Select((pack, i) =>
+            {
+                UIShopGemButtonController b = Btn("Gems" + pack.Item1 + "Button", ui.shopGemManager.transform, -225 + i * 150, 20).gameObject.AddComponent<UIShopGemButtonController>();
+                b.numGem = pack.Item1;
+                b.price = pack.Item2;
+                b.productId = (IAPProductIdEnum)i;
+                b.numGemText = Label("Gems" + pack.Item1 + "Amount", b.transform, 0, 25);
+                b.priceText = Label("Gems" + pack.Item1 + "Price", b.transform, 0, -25);
+                return b;
+            }).ToArray();
+            Btn("RestoreButton", ui.shopGemManager.transform, 0, -100, () => IAPManager.Instance.RestorePurchases());
+            ui.shopGemManager.gameObject.SetActive(false);
 
             ui.gameOverResumePopup = Ui("ContinuePopup", canvas, 0, 0, typeof(UIGameOverResumePopUpScript)).GetComponent<UIGameOverResumePopUpScript>();
             GameObject box2 = Ui("ContinueBox", ui.gameOverResumePopup.transform, 0, 0);

@@ -39,7 +39,7 @@ namespace Tests
             Assert.True(game.Until(() => game.Screen.Contains("Hadoken(Clone)") || game.Screen.Contains("Fruit(Clone)"), 4));
 
             game.LoseRound();
-            game.Do("wait 5", "click MenuButton", "wait 1", "click TakeBonusButton", "click StartButton", "wait 2.5");
+            game.Do("wait 5", "click TakeBonusButton", "wait 3", "click MenuButton", "wait 1", "click StartButton", "wait 2.5");
             Assert.DoesNotContain("Tutorial", game.Screen);
         }
 

@@ -117,11 +117,9 @@ namespace Tests
         {
             using var game = new Game();
             game.Saved(d => { d.playCounter = 1; d.lastDailyBonusDate = DateTime.Now.ToString("yyyy-MM-dd"); });
-            game.Do("click ShopButton", "click ShieldButton", "click ShopGemsPlus");
-            game.Do("back");
+            game.Do("click ShopButton", "click ShopGemsPlus", "back");
             Assert.DoesNotContain("Gems100Button", game.Screen);
-            Assert.Contains("PopupCancelButton", game.Screen);
-            game.Do("back");
+            game.Do("click ShieldButton", "back");
             Assert.DoesNotContain("PopupCancelButton", game.Screen);
             Assert.Contains("ShopCloseButton", game.Screen);
             game.Do("back");

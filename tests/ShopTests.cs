@@ -71,8 +71,9 @@ namespace Tests
             game.Do("click PopupCancelButton", "click ShopCloseButton");
 
             game.Saved(d => d.backgroundAvaibilityDict[BackgroundType.bg2] = BackgroundAvaibilityState.unlocked);
-            game.Do("click ShopButton", "click Background2Button", "wait 0.1");
+            game.Do("click ShopButton", "click Background2Button");
             Assert.Contains("button Background2Button [bg2_selected]", game.Screen);
+            game.Do("click ShopCloseButton");
             Assert.Contains("world  Background_bg2(Clone)", game.Screen);
             Assert.DoesNotContain("Background_bg1", game.Screen);
             Assert.Equal(BackgroundType.bg2, SaveDataManager.data.SelectedBackground);
@@ -91,9 +92,10 @@ namespace Tests
             game.Saved(d => d.UnlockCharacter(CharacterType.cebol));
             game.Do("click ShopButton", "click FightersTabButton", "click CebolButton");
             Assert.Contains("button CebolButton [cebol_selected]", game.Screen);
-            Assert.Contains("world  Cebol (240, -52)", game.Screen);
             Assert.Equal("cebol", SaveDataManager.data.selectedCharacterRight);
-            game.Do("click VSButton", "wait 2.5");
+            game.Do("click VSButton");
+            Assert.Contains("world  Cebol (240, -52)", game.Screen);
+            game.Do("wait 2.5");
             Assert.DoesNotContain("StartButton", game.Screen);
             Assert.True(game.Until(() => game.Screen.Contains("hadoken_duo"), 5));
         }
@@ -107,7 +109,7 @@ namespace Tests
             Assert.Contains("purchase of gems350 declined", game.Log);
             Assert.Equal(0, SaveDataManager.data.coinCounter);
             UnityPurchasing.ConfirmPaymentForTest("gems350");
-            Assert.Contains("text   ShopGems: 350", game.Screen);
+            Assert.Contains("text   GemShopGems: 350", game.Screen);
             game.Do("click RestoreButton");
             Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = LinuxEditor", game.Log);
         }

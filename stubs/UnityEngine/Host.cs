@@ -183,7 +183,7 @@ namespace UnityEngine
             return methods[key] = one ?? none;
         }
 
-        static void Report(Exception e)
+        internal static void Report(Exception e)
         {
             Errors.Add(e.ToString());
             Debug.LogError(e);

@@ -11,9 +11,14 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { listeners.Add(call); }
+        // as in Unity, a listener that throws is logged and the others still run
         public void Invoke()
         {
-            foreach (UnityAction call in listeners.ToList()) call();
+            foreach (UnityAction call in listeners.ToList())
+            {
+                try { call(); }
+                catch (System.Exception e) { Host.Report(e); }
+            }
         }
     }
 }
