@@ -37,7 +37,6 @@ public class tk2dSpriteAnimator : MonoBehaviour
 
     public tk2dSpriteAnimationClip DefaultClip { get { return tk2dSpriteAnimationClip.Named(defaultClipName); } }
     public tk2dSpriteAnimationClip CurrentClip { get { return current; } }
-    public bool Paused { get { return paused; } }
 
     void Start()
     {

@@ -27,7 +27,6 @@ namespace UnityEngine
         public override int GetHashCode() { return base.GetHashCode(); }
         public override string ToString() { return name; }
 
-        public static T Instantiate<T>(T original) where T : Object { return Host.Clone(original, null, null, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Host.Clone(original, position, rotation, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return Host.Clone(original, null, null, parent); }
         public static void Destroy(Object obj) { Host.Destroy(obj); }
@@ -161,20 +160,16 @@ namespace UnityEngine
     {
         [SerializeField] Vector3 localPos;
         [SerializeField] Quaternion localRot = Quaternion.identity;
-        [SerializeField] Vector3 localScaleValue = Vector3.one;
         [NonSerialized] Transform parentTransform;
         [NonSerialized] internal readonly List<Transform> children = new List<Transform>();
 
         public Transform parent { get { return parentTransform; } }
         public Vector3 localPosition { get { return localPos; } set { localPos = value; } }
-        public Quaternion localRotation { get { return localRot; } set { localRot = value; } }
-        public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; } }
-        public Vector3 lossyScale { get { return parent is null ? localScaleValue : Vector3.Scale(parent.lossyScale, localScaleValue); } }
 
         public Vector3 position
         {
-            get { return parent is null ? localPos : parent.TransformPoint(localPos); }
-            set { localPos = parent is null ? value : parent.InverseTransformPoint(value); }
+            get { return parent is null ? localPos : parent.position + parent.rotation * localPos; }
+            set { localPos = parent is null ? value : Quaternion.Inverse(parent.rotation) * (value - parent.position); }
         }
 
         public Quaternion rotation
@@ -190,13 +185,6 @@ namespace UnityEngine
             parentTransform = newParent;
             newParent?.children.Add(this);
             if (worldPositionStays) position = world;
-        }
-
-        public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
-        public Vector3 InverseTransformPoint(Vector3 p)
-        {
-            Vector3 d = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
-            return new Vector3(s.x == 0 ? 0 : d.x / s.x, s.y == 0 ? 0 : d.y / s.y, s.z == 0 ? 0 : d.z / s.z);
         }
 
         public void Translate(Vector3 translation, Space relativeTo = Space.Self)

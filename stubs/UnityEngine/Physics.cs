@@ -19,19 +19,14 @@ namespace UnityEngine
         public Vector3 size = Vector3.one;
         public override Bounds bounds
         {
-            get
-            {
-                Vector3 s = transform.lossyScale;
-                return new Bounds(transform.position + Vector3.Scale(s, center),
-                    new Vector3(Math.Abs(s.x * size.x), Math.Abs(s.y * size.y), Math.Abs(s.z * size.z)));
-            }
+            get { return new Bounds(transform.position + center, size); }
         }
     }
 
     public class BoxCollider2D : Component
     {
         public Vector2 offset;
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
     }
 
     public class Rigidbody : Component
@@ -55,7 +50,7 @@ namespace UnityEngine
     public struct RaycastHit2D
     {
         public float distance;
-        public Vector2 normal, point;
+        public Vector2 normal;
         public BoxCollider2D collider;
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
@@ -136,15 +131,14 @@ namespace UnityEngine
                 if (!go.activeInHierarchy || (layerMask & (1 << go.layer)) == 0) continue;
                 foreach (BoxCollider2D box in go.components.OfType<BoxCollider2D>())
                 {
-                    Vector3 s = go.transform.lossyScale;
-                    Vector2 c = go.transform.position + Vector3.Scale(s, box.offset);
-                    Vector2 half = new Vector2(Math.Abs(s.x * box.size.x), Math.Abs(s.y * box.size.y)) * 0.5f;
+                    Vector2 c = go.transform.position + (Vector3)box.offset;
+                    Vector2 half = box.size * 0.5f;
                     float near = 0, far = distance;
                     Vector2 normal = -direction;
                     if (Slab(origin.x, direction.x, c.x - half.x, c.x + half.x, Vector2.right, ref near, ref far, ref normal)
                         && Slab(origin.y, direction.y, c.y - half.y, c.y + half.y, Vector2.up, ref near, ref far, ref normal)
                         && (!best || near < best.distance))
-                        best = new RaycastHit2D { collider = box, distance = near, normal = normal, point = origin + direction * near };
+                        best = new RaycastHit2D { collider = box, distance = near, normal = normal };
                 }
             }
             return best;
