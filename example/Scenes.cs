@@ -28,36 +28,22 @@ namespace Example
         {
             Initialize init = Go("Initialize", null, 0, 0).AddComponent<Initialize>();
             init.characterLibrary = ReadLibrary<CharacterLibrary>();
-            foreach (CharacterData c in init.characterLibrary.characterDataList)
-            {
-                string n = c.characterType.ToString();
-                c.activeSprite = Art(n + "_selected");
-                c.inactiveSprite = Art(n);
-                c.downSprite = Art(n + "_pressed");
-                c.lockedSprite = Art(n + "_locked");
-                c.portraitSprite = Art(n + "_portrait");
-                c.nameSprite = Art(n + "_name");
-            }
+            foreach (CharacterData c in init.characterLibrary.characterDataList) Pictures(c, c.characterType.ToString());
             init.powerupLibrary = ReadLibrary<PowerupLibrary>();
-            foreach (PowerupData p in init.powerupLibrary.powerupDataList)
-            {
-                string n = p.powerupType.ToString();
-                p.activeSprite = Art(n + "_selected");
-                p.inactiveSprite = Art(n);
-                p.downSprite = Art(n + "_pressed");
-                p.lockedSprite = Art(n + "_locked");
-                p.usedSprite = Art(n + "_equipped");
-            }
+            foreach (PowerupData p in init.powerupLibrary.powerupDataList) Pictures(p, p.powerupType.ToString());
             init.backgroundLibrary = ReadLibrary<BackgroundLibrary>();
             foreach (BackgroundData b in init.backgroundLibrary.backgroundDataList)
             {
-                string n = b.backgroundType.ToString();
-                b.activeSprite = Art(n + "_selected");
-                b.inactiveSprite = Art(n);
-                b.downSprite = Art(n + "_pressed");
-                b.lockedSprite = Art(n + "_locked");
+                Pictures(b, b.backgroundType.ToString());
                 b.backgroundPrefab = BackgroundPrefab(b.backgroundType);
             }
+        }
+
+        // blank placeholders for an item's pictures, named after the item and the field: "shield_locked"
+        static void Pictures(object item, string name)
+        {
+            foreach (FieldInfo f in item.GetType().GetFields().Where(f => f.FieldType == typeof(Sprite)))
+                f.SetValue(item, Art(name + "_" + f.Name.Replace("Sprite", "")));
         }
 
         static T ReadLibrary<T>() where T : ScriptableObject, new()

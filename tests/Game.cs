@@ -39,6 +39,13 @@ namespace Tests
             Commands.Start();
         }
 
+        /// <summary>A player who has played before and has taken today's bonus.</summary>
+        public static void Returning(SaveData d)
+        {
+            d.playCounter = 1;
+            d.lastDailyBonusDate = DateTime.Now.ToString("yyyy-MM-dd");
+        }
+
         /// <summary>Changes the save, then starts the program again on it.</summary>
         public void Saved(Action<SaveData> change)
         {

@@ -47,8 +47,7 @@ namespace Tests
         public void PassingProjectilesScoreOneAndAFinishedSpecialMoveFive()
         {
             using var game = new Game();
-            game.Saved(d => { d.playCounter = 1; d.powerupStateDict[PowerupType.shield] = PowerupState.bought; d.selectedPowerup = 0; });
-            game.Do("click TakeBonusButton");
+            game.Saved(d => { Game.Returning(d); d.powerupStateDict[PowerupType.shield] = PowerupState.bought; d.selectedPowerup = 0; });
             game.StartRound();
             GameControllerScript gc = game.Controller;
             Assert.True(game.Dodge(() => gc.scorenow == 1));
@@ -64,8 +63,7 @@ namespace Tests
         public void TapJumpsAndATapInTheAirKicksAProjectileBackForAGem()
         {
             using var game = new Game();
-            game.Saved(d => d.playCounter = 1);
-            game.Do("click TakeBonusButton");
+            game.Saved(Game.Returning);
             game.StartRound();
             game.Do("tap", "wait 0.2");
             Assert.True(game.Player.transform.position.y > -50);
@@ -100,28 +98,31 @@ namespace Tests
             using var game = new Game();
             game.Saved(d =>
             {
-                d.playCounter = 1;
+                Game.Returning(d);
                 d.selectedCharacterLeft = left;
                 d.selectedCharacterRight = right;
                 d.achievementIndexList = missions.Split(',').ToList();
                 d.powerupStateDict[PowerupType.shield] = PowerupState.bought;
                 d.selectedPowerup = (int)PowerupType.shield;
             });
-            game.Do("click TakeBonusButton");
             game.StartRound();
             Assert.True(game.Dodge(() => game.Screen.Contains("MissionNoticeText: " + mission) || game.Player.isDeath(), 40));
             Assert.False(game.Player.isDeath());
+        }
+
+        static GameControllerScript ScoreTwo(Game game)
+        {
+            game.Saved(Game.Returning);
+            game.StartRound();
+            Assert.True(game.Dodge(() => game.Controller.scorenow >= 2));
+            return game.Controller;
         }
 
         [Fact]
         public void AHitOffersToContinueAndNoEndsTheGameWithItsScore()
         {
             using var game = new Game();
-            game.Saved(d => d.playCounter = 1);
-            game.Do("click TakeBonusButton");
-            game.StartRound();
-            GameControllerScript gc = game.Controller;
-            Assert.True(game.Dodge(() => gc.scorenow >= 2));
+            GameControllerScript gc = ScoreTwo(game);
             game.LoseRound();
             int score = gc.scorenow;
             Assert.True(game.Until(() => game.Screen.Contains("text   FinalScore: " + score), 6));
@@ -136,11 +137,7 @@ namespace Tests
         public void YesWatchesAnAdAndRevivesWithTheSameScoreAfterAFighterSwap()
         {
             using var game = new Game();
-            game.Saved(d => d.playCounter = 1);
-            game.Do("click TakeBonusButton");
-            game.StartRound();
-            GameControllerScript gc = game.Controller;
-            Assert.True(game.Dodge(() => gc.scorenow >= 2));
+            GameControllerScript gc = ScoreTwo(game);
             Assert.True(game.Until(() => game.Player.isDeath()));
             int score = gc.scorenow;
             Assert.True(game.Until(() => game.Screen.Contains("button YesButton"), 3));

@@ -61,7 +61,7 @@ namespace Tests
         public void ThePlayerSignsInHisScoreIsReportedAndTheBoardsShowIt()
         {
             using var game = new Game();
-            game.Saved(d => { d.playCounter = 1; d.lastDailyBonusDate = DateTime.Now.ToString("yyyy-MM-dd"); });
+            game.Saved(Game.Returning);
             Assert.Contains("[play games] signed in as LocalPlayer", game.Log);
             game.StartRound();
             Assert.True(game.Dodge(() => game.Controller.scorenow >= 1));
@@ -76,7 +76,7 @@ namespace Tests
         public void ShareCapturesTheScreenForTheShareSheetAndTheSharePageSlidesInAndOut()
         {
             using var game = new Game();
-            game.Saved(d => { d.playCounter = 1; d.lastDailyBonusDate = DateTime.Now.ToString("yyyy-MM-dd"); });
+            game.Saved(Game.Returning);
             game.StartRound();
             game.LoseRound();
             Assert.True(game.Until(() => game.Screen.Contains("button ShareButton"), 6));
@@ -99,7 +99,7 @@ namespace Tests
         public void TheAdButtonShowsAnInterstitialEveryFourToSixPresses()
         {
             using var game = new Game();
-            game.Saved(d => { d.playCounter = 1; d.lastDailyBonusDate = DateTime.Now.ToString("yyyy-MM-dd"); });
+            game.Saved(Game.Returning);
             game.StartRound();
             game.LoseRound();
             Assert.True(game.Until(() => game.Screen.Contains("button AdButton"), 6));
@@ -116,7 +116,7 @@ namespace Tests
         public void BackClosesTheTopmostPanel()
         {
             using var game = new Game();
-            game.Saved(d => { d.playCounter = 1; d.lastDailyBonusDate = DateTime.Now.ToString("yyyy-MM-dd"); });
+            game.Saved(Game.Returning);
             game.Do("click ShopButton", "click ShopGemsPlus", "back");
             Assert.DoesNotContain("Gems100Button", game.Screen);
             game.Do("click ShieldButton", "back");

@@ -13,12 +13,11 @@ namespace Tests
             using var game = new Game();
             game.Saved(d =>
             {
-                d.playCounter = 1;
+                Game.Returning(d);
                 d.coinCounter = 20;
                 d.starCounter = 2;
                 d.rankStarIndex = 2;
                 d.achievementIndexList = new[] { "0_0", "1_0", "2_1" }.ToList();
-                d.lastDailyBonusDate = System.DateTime.Now.ToString("yyyy-MM-dd");
             });
             game.StartRound();
             Assert.True(game.Dodge(() => game.Screen.Contains("MissionNoticeText: Get 20 coins")));
@@ -51,7 +50,7 @@ namespace Tests
         public void TheMissionButtonShowsTheMissionsAndBackOrCloseHidesThem()
         {
             using var game = new Game();
-            game.Saved(d => { d.playCounter = 1; d.lastDailyBonusDate = System.DateTime.Now.ToString("yyyy-MM-dd"); });
+            game.Saved(Game.Returning);
             game.Do("click MissionButton", "wait 1");
             Assert.Contains("text   Mission1: Score 10", game.Screen);
             Assert.Contains("text   Mission3: Dodge Mea's laser attack", game.Screen);
@@ -66,7 +65,7 @@ namespace Tests
         public void RetryStartsANewRoundAndTheMenuReloadsTheTitleKeepingProgress()
         {
             using var game = new Game();
-            game.Saved(d => { d.playCounter = 1; d.lastDailyBonusDate = System.DateTime.Now.ToString("yyyy-MM-dd"); });
+            game.Saved(Game.Returning);
             game.StartRound();
             GameControllerScript gc = game.Controller;
             Assert.True(game.Dodge(() => gc.scorenow >= 1));

@@ -106,8 +106,7 @@ namespace Tests
             using var game = new Game();
             game.Saved(d =>
             {
-                d.playCounter = 1;
-                d.lastDailyBonusDate = DateTime.Now.ToString("yyyy-MM-dd");
+                Game.Returning(d);
                 d.coinCounter = 1;
                 d.powerupStateDict[PowerupType.shield] = PowerupState.bought;
                 d.powerupStateDict[PowerupType.multiplier] = PowerupState.unlocked;
@@ -119,7 +118,7 @@ namespace Tests
 
             game.Do("back", "click PopupCancelButton", "click ShieldButton");
             Assert.Equal((int)PowerupType.shield, SaveDataManager.data.selectedPowerup);
-            Assert.Contains("button ShieldButton [shield_equipped]", game.Screen);
+            Assert.Contains("button ShieldButton [shield_used]", game.Screen);
             Assert.DoesNotContain("BuyButton", game.Screen);
         }
 
@@ -167,7 +166,7 @@ namespace Tests
         public void FightersThrowFruitEveryFourthTimeAtFirstAndEverySecondTimeInTheSlantedSegment()
         {
             using var game = new Game();
-            game.Saved(d => { d.playCounter = 1; d.lastDailyBonusDate = DateTime.Now.ToString("yyyy-MM-dd"); });
+            game.Saved(Game.Returning);
             game.StartRound();
             Assert.True(game.Until(() => game.Player.isDeath()));
             // the fighters go on throwing behind the continue popup; the segment is set as the game sets it
@@ -182,7 +181,7 @@ namespace Tests
         public void NothingScoresDuringASuperMoveOrAfterAHit()
         {
             using var game = new Game();
-            game.Saved(d => { d.playCounter = 1; d.lastDailyBonusDate = DateTime.Now.ToString("yyyy-MM-dd"); });
+            game.Saved(Game.Returning);
             game.StartRound();
             GameControllerScript gc = game.Controller;
             gc.setSupernow(true);

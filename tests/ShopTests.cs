@@ -9,20 +9,19 @@ namespace Tests
     {
         static void Returning(SaveData d)
         {
-            d.playCounter = 1;
-            d.lastDailyBonusDate = DateTime.Now.ToString("yyyy-MM-dd");
+            Game.Returning(d);
         }
 
         [Fact]
         public void ALockedPowerupTellsItsRankAndTheBoughtBarrierTakesOneHitInTheNextGame()
         {
             using var game = new Game();
-            game.Saved(d => { Returning(d); d.rank = 3; d.coinCounter = 10; d.powerupStateDict[PowerupType.shield] = PowerupState.unlocked; });
+            game.Saved(d => { Game.Returning(d); d.rank = 3; d.coinCounter = 10; d.powerupStateDict[PowerupType.shield] = PowerupState.unlocked; });
             game.Do("click ShopButton", "click MultiplierButton");
             Assert.Contains("text   PopupText: Unlocked at rank 5", game.Screen);
             Assert.DoesNotContain("PopupOkButton", game.Screen);
             game.Do("click PopupCancelButton", "click ShieldButton", "click BuyButton", "click PopupOkButton");
-            Assert.Contains("button ShieldButton [shield_equipped]", game.Screen);
+            Assert.Contains("button ShieldButton [shield_used]", game.Screen);
             Assert.Equal(8, SaveDataManager.data.coinCounter);
 
             game.Do("click ShopCloseButton");
@@ -41,7 +40,7 @@ namespace Tests
         public void TheMultiplierGivesTwoGemsAKick()
         {
             using var game = new Game();
-            game.Saved(d => { Returning(d); d.powerupStateDict[PowerupType.multiplier] = PowerupState.bought; d.selectedPowerup = (int)PowerupType.multiplier; });
+            game.Saved(d => { Game.Returning(d); d.powerupStateDict[PowerupType.multiplier] = PowerupState.bought; d.selectedPowerup = (int)PowerupType.multiplier; });
             game.StartRound();
             Assert.True(game.Dodge(() => game.Player.getDeflectCount() == 1));
             Assert.Equal(2, SaveDataManager.data.coinCounter);
@@ -51,7 +50,7 @@ namespace Tests
         public void TheReviverBringsThePlayerBackOnceWithoutThePopup()
         {
             using var game = new Game();
-            game.Saved(d => { Returning(d); d.powerupStateDict[PowerupType.revive] = PowerupState.bought; d.selectedPowerup = (int)PowerupType.revive; });
+            game.Saved(d => { Game.Returning(d); d.powerupStateDict[PowerupType.revive] = PowerupState.bought; d.selectedPowerup = (int)PowerupType.revive; });
             game.StartRound();
             Assert.True(game.Until(() => game.Screen.Contains("world  Cebol (240, -52)") || game.Screen.Contains("world  Bertha (-240, -52)")));
             Assert.False(game.Player.isDeath());
@@ -65,14 +64,14 @@ namespace Tests
         public void AnUnlockedBackgroundReplacesTheBackgroundALockedOneTellsItsRank()
         {
             using var game = new Game();
-            game.Saved(Returning);
+            game.Saved(Game.Returning);
             game.Do("click ShopButton", "click Background2Button");
             Assert.Contains("text   PopupText: Unlocked at rank 11", game.Screen);
             game.Do("click PopupCancelButton", "click ShopCloseButton");
 
             game.Saved(d => d.backgroundAvaibilityDict[BackgroundType.bg2] = BackgroundAvaibilityState.unlocked);
             game.Do("click ShopButton", "click Background2Button");
-            Assert.Contains("button Background2Button [bg2_selected]", game.Screen);
+            Assert.Contains("button Background2Button [bg2_active]", game.Screen);
             game.Do("click ShopCloseButton");
             Assert.Contains("world  Background_bg2(Clone)", game.Screen);
             Assert.DoesNotContain("Background_bg1", game.Screen);
@@ -83,7 +82,7 @@ namespace Tests
         public void FightersAreChosenOnceUnlockedAndVersusStartsTheGame()
         {
             using var game = new Game();
-            game.Saved(Returning);
+            game.Saved(Game.Returning);
             game.Do("click ShopButton", "click FightersTabButton", "click BerthaButton");
             Assert.Contains("text   PopupText: Unlocked at rank 7", game.Screen);
             Assert.Contains("text   PopupPrice: Unlock for 2", game.Screen);
@@ -91,7 +90,7 @@ namespace Tests
 
             game.Saved(d => d.UnlockCharacter(CharacterType.cebol));
             game.Do("click ShopButton", "click FightersTabButton", "click CebolButton");
-            Assert.Contains("button CebolButton [cebol_selected]", game.Screen);
+            Assert.Contains("button CebolButton [cebol_active]", game.Screen);
             Assert.Equal("cebol", SaveDataManager.data.selectedCharacterRight);
             game.Do("click VSButton");
             Assert.Contains("world  Cebol (240, -52)", game.Screen);
@@ -104,7 +103,7 @@ namespace Tests
         public void GemPacksGoToTheStoreWhichAnswersUnpaidAndAPaidPackAddsItsGems()
         {
             using var game = new Game();
-            game.Saved(Returning);
+            game.Saved(Game.Returning);
             game.Do("click ShopButton", "click ShopGemsPlus", "click Gems350Button");
             Assert.Contains("purchase of gems350 declined", game.Log);
             Assert.Equal(0, SaveDataManager.data.coinCounter);
