@@ -69,6 +69,13 @@ namespace Tests
             Do("click NoButton");
         }
 
+        /// <summary>Loses the round and waits for the game-over panel (no mission reached).</summary>
+        public void EndRound()
+        {
+            LoseRound();
+            Assert.True(Until(() => Screen.Contains("button RetryButton"), 6));
+        }
+
         public void Do(params string[] lines)
         {
             foreach (string line in lines) Assert.Equal("", Commands.Run(line));

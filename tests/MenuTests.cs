@@ -65,8 +65,7 @@ namespace Tests
             Assert.Contains("[play games] signed in as LocalPlayer", game.Log);
             game.StartRound();
             Assert.True(game.Dodge(() => game.Controller.scorenow >= 1));
-            game.LoseRound();
-            Assert.True(game.Until(() => game.Screen.Contains("button MenuButton"), 6));
+            game.EndRound();
             game.Do("click MenuButton", "wait 1", "click LeaderboardButton", "click AchievementsButton");
             Assert.Contains("[play games] leaderboards: YOUR_LEADERBOARD_ID_1 best " + SaveDataManager.data.highScore + ", YOUR_LEADERBOARD_ID_2 best " + SaveDataManager.data.highScore, game.Log);
             Assert.Contains("[play games] achievements: none unlocked", game.Log);
@@ -78,8 +77,7 @@ namespace Tests
             using var game = new Game();
             game.Saved(Game.Returning);
             game.StartRound();
-            game.LoseRound();
-            Assert.True(game.Until(() => game.Screen.Contains("button ShareButton"), 6));
+            game.EndRound();
             game.Do("click ShareButton");
             string shot = Path.Combine(game.SaveDir, "screenshot.png");
             Assert.Contains("[share sheet] \"https://twitter.com/\" with " + shot, game.Log);
@@ -101,8 +99,7 @@ namespace Tests
             using var game = new Game();
             game.Saved(Game.Returning);
             game.StartRound();
-            game.LoseRound();
-            Assert.True(game.Until(() => game.Screen.Contains("button AdButton"), 6));
+            game.EndRound();
             int presses = 0;
             while (!game.Log.Contains("interstitial ad shown"))
             {

@@ -69,16 +69,14 @@ namespace Tests
             game.StartRound();
             GameControllerScript gc = game.Controller;
             Assert.True(game.Dodge(() => gc.scorenow >= 1));
-            game.LoseRound();
-            Assert.True(game.Until(() => game.Screen.Contains("button RetryButton"), 6));
+            game.EndRound();
             int best = SaveDataManager.data.highScore;
             game.Do("click RetryButton", "wait 0.5");
             Assert.False(game.Player.isDeath());
             Assert.Equal(0, gc.scorenow);
             Assert.True(game.Dodge(() => gc.scorenow >= 1));
 
-            game.LoseRound();
-            Assert.True(game.Until(() => game.Screen.Contains("button MenuButton"), 6));
+            game.EndRound();
             game.Do("click MenuButton", "wait 1");
             Assert.NotSame(gc, game.Controller);
             Assert.Contains("button StartButton", game.Screen);
