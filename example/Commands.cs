@@ -64,7 +64,8 @@ namespace Example
             return top < 0 ? shown : shown.Skip(top).Where(o => o.transform is RectTransform);
         }
 
-        /// <summary>The screen as text: texts, buttons and pictures of the UI, then the world's actors.</summary>
+        /// <summary>The screen as text, in the order things were made: the UI's buttons, texts and pictures, and the
+        /// world's actors (what has a clip), the background and the "nice" sign.</summary>
         public static string Show()
         {
             var lines = new List<string> { string.Format(CultureInfo.InvariantCulture, "-- screen at {0:0.00} s --", Time.time) };

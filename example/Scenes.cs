@@ -85,7 +85,8 @@ namespace Example
             player.GetComponent<CharacterCollision>().CollisionMask = 1 << GroundLayer;
             playerScript ps = player.GetComponent<playerScript>();
             ps.coin = coin.transform;
-            ps.barrier = Go("Barrier", player.transform, 0, 0, null, typeof(tk2dSprite));
+            ps.barrier = Go("Barrier", player.transform, 0, 0, null, typeof(tk2dSprite), typeof(tk2dSpriteAnimator));
+            ps.barrier.GetComponent<tk2dSpriteAnimator>().defaultClipName = "barrier_idle";
             ps.barrier.SetActive(false);
 
             GameObject gameController = Go("GameController", null, 0, 0, "GameController", typeof(GameControllerScript), typeof(AdsScript), typeof(AudioSource), typeof(AudioSource));

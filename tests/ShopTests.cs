@@ -26,9 +26,8 @@ namespace Tests
 
             game.Do("click ShopCloseButton");
             game.StartRound();
-            GameObject barrier = Game.Find("Barrier");
-            Assert.True(barrier.activeSelf);
-            Assert.True(game.Until(() => !barrier.activeSelf));
+            Assert.Contains("world  Barrier", game.Screen);
+            Assert.True(game.Until(() => !game.Screen.Contains("world  Barrier")));
             Assert.False(game.Player.isDeath());
             game.LoseRound();
             game.Do("wait 5");
