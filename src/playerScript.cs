@@ -55,14 +55,14 @@ public class playerScript : MonoBehaviour
 		{
 			if (controller.collisions.below)
 			{
-				//lompat
+				//jump
 				velocity.y = jumpspeed;
 				jumpcnt++;
 				anim.Play("player_jump");
 			}
 			else if (kicktimer <= 0f)
 			{
-				//tendang muter di udara
+				//spin kick in the air
 				kicktimer = kicktime;
 				spinkickcnt++;
 				anim.Play("player_spinkick");
@@ -180,7 +180,7 @@ public class playerScript : MonoBehaviour
 		game.resetGame();
 		revive();
 
-		//tahan dulu sampai petarung baru masuk
+		//the fighters hold their fire until the new one is in
 		controllable = false;
 		game.getEnemyLeft().GetComponent<enemyBasic>().stop();
 		game.getEnemyRight().GetComponent<enemyBasic>().stop();

@@ -102,12 +102,15 @@ namespace Tests
         public void GemPacksGoToTheStoreWhichAnswersUnpaidAndAPaidPackAddsItsGems()
         {
             using var game = new Game();
-            game.Saved(Game.Returning);
+            game.Saved(d => { Game.Returning(d); d.coinCounter = 5; });
             game.Do("click ShopButton", "click ShopGemsPlus", "click Gems350Button");
             Assert.Contains("purchase of gems350 declined", game.Log);
-            Assert.Equal(0, SaveDataManager.data.coinCounter);
+            Host.Quit();
+            game.Restart();
+            Assert.Equal(5, SaveDataManager.data.coinCounter);
+            game.Do("click ShopButton", "click ShopGemsPlus");
             UnityPurchasing.ConfirmPaymentForTest("gems350");
-            Assert.Contains("text   GemShopGems: 350", game.Screen);
+            Assert.Contains("text   GemShopGems: 355", game.Screen);
             game.Do("click RestoreButton");
             Assert.Contains("RestorePurchases FAIL. Not supported on this platform. Current = LinuxEditor", game.Log);
         }
