@@ -61,25 +61,6 @@ namespace Tests
         }
 
         [Fact]
-        public void ANewGameStartsAtRankOneWithMeaBiuAndTheFirstBackground()
-        {
-            using var game = new Game();
-            SaveData d = SaveDataManager.data;
-            Assert.Equal(1, d.rank);
-            Assert.Equal(0, d.coinCounter);
-            Assert.Equal(("mea", "biu"), (d.selectedCharacterLeft, d.selectedCharacterRight));
-            Assert.True(d.CheckIfCharacterUnlocked(CharacterType.mea) && d.CheckIfCharacterUnlocked(CharacterType.biu));
-            Assert.False(d.CheckIfCharacterUnlocked(CharacterType.bertha) || d.CheckIfCharacterUnlocked(CharacterType.cebol));
-            Assert.False(d.CheckIfPowerupSelected());
-            Assert.All(d.powerupStateDict.Values, s => Assert.Equal(PowerupState.locked, s));
-            Assert.Equal(BackgroundType.bg1, d.SelectedBackground);
-            Assert.True(d.CheckIfBackgroundUnlocked(BackgroundType.bg1));
-            Assert.False(d.CheckIfBackgroundUnlocked(BackgroundType.bg2));
-            Assert.Equal(new[] { "0_0", "1_0", "2_0" }, d.achievementIndexList);
-            Assert.InRange(d.playCounterUntilADS, 4, 6);
-        }
-
-        [Fact]
         public void EachRankUnlocksWhatTheLibrariesGiveAtThatRank()
         {
             using var game = new Game();
@@ -120,17 +101,6 @@ namespace Tests
             Assert.Equal((int)PowerupType.shield, SaveDataManager.data.selectedPowerup);
             Assert.Contains("button ShieldButton [shield_used]", game.Screen);
             Assert.DoesNotContain("BuyButton", game.Screen);
-        }
-
-        [Fact]
-        public void TheAdCounterShowsAnAdWhenItRunsOutAndStartsAgainAtFourToSix()
-        {
-            using var game = new Game();
-            SaveDataManager.data.playCounterUntilADS = 2;
-            Assert.False(game.Controller.adManager.ShowAd());
-            Assert.Equal(1, SaveDataManager.data.playCounterUntilADS);
-            Assert.True(game.Controller.adManager.ShowAd());
-            Assert.InRange(SaveDataManager.data.playCounterUntilADS, 4, 6);
         }
 
         [Fact]

@@ -7,11 +7,6 @@ namespace Tests
 {
     public class ShopTests
     {
-        static void Returning(SaveData d)
-        {
-            Game.Returning(d);
-        }
-
         [Fact]
         public void ALockedPowerupTellsItsRankAndTheBoughtBarrierTakesOneHitInTheNextGame()
         {
