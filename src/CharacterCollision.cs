@@ -99,9 +99,10 @@ public class CharacterCollision : MonoBehaviour
             if (rayResult)
             {
                 float slopeangle = Vector2.Angle(rayResult.normal, Vector2.up);
-                if (slopeangle == 45)
+                if (Mathf.Approximately(slopeangle, 45))
                 {
                     climbSlope(ref velocity, slopeangle);
+                    continue;
                 }
 
                 velocity.x = (rayResult.distance - skinwidth) * direction;

@@ -1799,13 +1799,13 @@ public class GameControllerScript : MonoBehaviour {
 			int randnumb = UnityEngine.Random.Range(0, 2);
 			if(randnumb == 0)
 			{
-				enemies[0].GetComponent<enemyBasic>().changeHadokenVars(2, 2, 0.9f, segmentcnt);
-				enemies[1].GetComponent<enemyBasic>().changeHadokenVars(0, 0, 0.8f, segmentcnt);
+				charleft.GetComponent<enemyBasic>().changeHadokenVars(2, 2, 0.9f, segmentcnt);
+				charright.GetComponent<enemyBasic>().changeHadokenVars(0, 0, 0.8f, segmentcnt);
 			}
 			else
 			{
-				enemies[0].GetComponent<enemyBasic>().changeHadokenVars(0, 5, 0.7f, segmentcnt);
-				enemies[1].GetComponent<enemyBasic>().changeHadokenVars(1, 3, 0.7f, segmentcnt);
+				charleft.GetComponent<enemyBasic>().changeHadokenVars(0, 5, 0.7f, segmentcnt);
+				charright.GetComponent<enemyBasic>().changeHadokenVars(1, 3, 0.7f, segmentcnt);
 			}
 			
 		}
@@ -1813,21 +1813,21 @@ public class GameControllerScript : MonoBehaviour {
 			int randnumb = UnityEngine.Random.Range(0, 2);
 			if(randnumb == 0)
 			{
-				enemies[0].GetComponent<enemyBasic>().changeHadokenVars(1, 5, 0.7f, segmentcnt);
-				enemies[1].GetComponent<enemyBasic>().changeHadokenVars(0, 0, 0.8f, segmentcnt);
+				charleft.GetComponent<enemyBasic>().changeHadokenVars(1, 5, 0.7f, segmentcnt);
+				charright.GetComponent<enemyBasic>().changeHadokenVars(0, 0, 0.8f, segmentcnt);
 			}
 			else
 			{
-				enemies[0].GetComponent<enemyBasic>().changeHadokenVars(0, 0, 0.75f, segmentcnt);
-				enemies[1].GetComponent<enemyBasic>().changeHadokenVars(0, 0, 0.75f, segmentcnt);
+				charleft.GetComponent<enemyBasic>().changeHadokenVars(0, 0, 0.75f, segmentcnt);
+				charright.GetComponent<enemyBasic>().changeHadokenVars(0, 0, 0.75f, segmentcnt);
 			}
 		}
 	}
 	
 	private void nextSegment()
 	{
-		updateBasicHadokenVar();
 		segmentcnt ++;
+		updateBasicHadokenVar();
 	}
 	
 	public int getCurrentSegment()

@@ -307,7 +307,7 @@ public class UIManagerScript : MonoBehaviour {
             if (gamecontrollerScript.getCoin() >= shopPopupItemCost) {
                 Analytics.CustomEvent("useGem", new Dictionary<string, object>
                 {
-                  { "item", "unlockBG_"+shopPopupItemCost}
+                  { "item", "unlockBG_"+shopManager.uiShopPowerupAndBackgroundManager.selectedBackgroundType}
                 });
                 gamecontrollerScript.addCoin(-shopPopupItemCost);
 
@@ -541,6 +541,7 @@ public class UIManagerScript : MonoBehaviour {
             screenTexture.Apply();
 
             byte[] dataToSave = screenTexture.EncodeToPNG();
+            Destroy(screenTexture);
             string destination = System.IO.Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
             System.IO.File.WriteAllBytes(destination, dataToSave);
 
@@ -556,7 +557,7 @@ public class UIManagerScript : MonoBehaviour {
                 intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
                 intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), "EXTRA_TEXT Download the game on play store at ");
                 intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "EXTRA_SUBJECT");
-                intentObject.Call<AndroidJavaObject>("setType", "image/jpeg");
+                intentObject.Call<AndroidJavaObject>("setType", "image/png");
 
                 AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
                 AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");

@@ -118,7 +118,7 @@ public class UIShopCharacterManager : MonoBehaviour
             if (SaveDataManager.data.CheckIfCharacterUnlocked(CharacterType.bertha))
             {
                 charPortraitLeft.sprite = charBerthaButton.characterData.portraitSprite;
-                GameControllerScript.Instance.uiManager.cutinleft.GetComponent<tk2dSprite>().spriteId = 97; //#hardcoded untuk ganti portrait pakai character di cut in
+                GameControllerScript.Instance.uiManager.cutinleft.GetComponent<tk2dSprite>().spriteId = 304; //#hardcoded untuk ganti portrait pakai character di cut in
                 charNameLeft.sprite = charBerthaButton.characterData.nameSprite;
                 validButtonDown = false;
             }

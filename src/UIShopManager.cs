@@ -40,7 +40,7 @@ public class UIShopManager : MonoBehaviour
     public void Open()
     {
         gameObject.SetActive(true);
-        uiShopPowerupAndBackgroundManager.Show();
+        UpdateState(State.powerup);
         GameControllerScript.Instance.updateCoin();
 
         GameControllerScript.Instance.AddBackKeyAction(CloseButtonDown);
@@ -90,7 +90,7 @@ public class UIShopManager : MonoBehaviour
 
     public void VSButtonDown()
     {
-        Close();
+        CloseButtonDown();
         if (GameControllerScript.Instance.isTitleScreen)
         {
             GameControllerScript.Instance.uiManager.StartGameButtonDown();

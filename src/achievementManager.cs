@@ -182,7 +182,7 @@ public class achievementManager {
         getAchievementLevelAndIndex(SaveDataManager.data.achievementIndexList[level], out achLevel, out achievementID);
             
         //iterate over the following achievements, skipping the current one
-        for(int i = 1; i < achievementCount - 1; ++i)
+        for(int i = 1; i < achievementCount; ++i)
         {
             ++achievementID;
             if(achievementID >= achievementCount)

@@ -317,7 +317,7 @@ public class achievementScript {
 
         string newId;
         int newIndex = achManager.FindNextAchievementNotCompleted(achievementLevel);
-        if(newIndex > 0)
+        if(newIndex >= 0)
         {
             newId = achievementLevel + "_" + newIndex;
         }

@@ -223,8 +223,6 @@ public class enemyBScript : enemyBasic
 			}
 
 
-			projectilesp2_qtynow = projectilesp2_qty;
-
 			if(!gamecontroller.GetComponent<GameControllerScript>().isGameover())
 			{
 				projectilesp2_qty++;
@@ -235,6 +233,8 @@ public class enemyBScript : enemyBasic
 				}
 
 			}
+
+			projectilesp2_qtynow = projectilesp2_qty;
 		}
 	}
 	void beginPose()

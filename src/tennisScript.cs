@@ -56,7 +56,7 @@ public class tennisScript : MonoBehaviour {
         if (phase == 0)
         {
             velocity = new Vector2(velocity.x, Mathf.Max(velocity.y - gravityspd, -gravitylimit));
-            if ((transform.position.y < 50) && (velocity.y < 0))
+            if ((transform.position.y < 50) && (velocity.y < 0) && !IsInvoking("smashBall"))
             {
                 Invoke("smashBall", 7.5f / 60f);
                 gamecontroller.GetComponent<GameControllerScript>().charleft.GetComponent<enemyCScript>().smashSpritePlay();

@@ -43,6 +43,8 @@ public class trickShotScript : MonoBehaviour {
 	void Update () {
         if (changey)
             transform.position = Vector2.Lerp(transform.position, new Vector2(transform.position.x, targety), Time.deltaTime * 5);
+        if (transform.position.x < -700)
+            Destroy(this.gameObject);
         transform.Translate(velocity * Time.deltaTime, Space.World);
 	}
 }

@@ -16,7 +16,7 @@ public class volleyScript : MonoBehaviour {
 
     public void deflect() {
         GameObject target = GameObject.FindGameObjectWithTag("GameController");
-        velocity = new Vector2(-1*(velocity.x+Random.Range(0,3)*25), 0);
+        velocity = new Vector2(-1*(velocity.x+Mathf.Sign(velocity.x)*Random.Range(0,3)*25), 0);
         deflectcnt++;
         target.GetComponent<GameControllerScript>().charleft.GetComponent<enemyCScript>().deflectSFX();
         GetComponent<tk2dSpriteAnimator>().Stop();

@@ -88,6 +88,7 @@ namespace Tests
         public bool Dodge(Func<bool> until, float seconds = 30)
         {
             var last = new System.Collections.Generic.Dictionary<GameObject, float>();
+            var age = new System.Collections.Generic.Dictionary<GameObject, int>();
             for (int frame = (int)Math.Round(seconds * 60); frame > 0; frame--)
             {
                 if (until()) return true;
@@ -102,6 +103,10 @@ namespace Tests
                     Bounds b = box.bounds;
                     float x = b.center.x, vx = last.TryGetValue(o, out float before) ? (x - before) * 60 : 0;
                     last[o] = x;
+                    age[o] = age.TryGetValue(o, out int frames) ? frames + 1 : 0;
+                    // the ice attack's splashes step in from the side, low and high in turn: a high one beside him
+                    // means a low one on him next, so he jumps a moment after it shows
+                    if (grounded && o.name == "IceSplash(Clone)" && age[o] == 14 && Math.Abs(x - me.center.x) < 70 && b.min.y > me.max.y) tap = true;
                     float gap = Math.Abs(x - me.center.x) - b.extents.x - me.extents.x;
                     if (vx == 0 || Math.Sign(vx) != Math.Sign(me.center.x - x)) continue;
                     float t = gap / Math.Abs(vx);

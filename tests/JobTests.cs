@@ -1,4 +1,5 @@
 // One short test for each job in ../shared/JOBS.md, played through the example's scenes as a player would.
+using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -96,6 +97,55 @@ namespace Tests
         public void EachDodgedSpecialMoveCountsForItsMission(string left, string right, string missions, string mission)
         {
             using var game = new Game();
+            StartWithShield(game, left, right, missions);
+            Assert.True(game.Dodge(() => game.Screen.Contains("MissionNoticeText: " + mission) || game.Player.isDeath(), 40));
+            Assert.False(game.Player.isDeath());
+        }
+
+        [Fact]
+        public void ALaterBoomerangMoveEndsOnlyWhenAllItsBoomerangsAreBack()
+        {
+            using var game = new Game();
+            StartWithShield(game, "mea", "biu", "0_3,1_4,2_1");
+            GameControllerScript gc = game.Controller;
+            bool calling = false;
+            int flying = -1;
+            Func<bool> moveEnds = () =>
+            {
+                bool ended = calling && !gc.isCallBoomerang();
+                calling = gc.isCallBoomerang();
+                if (ended) flying = Host.SceneObjects.Count(o => o.name == "Boomerang(Clone)");
+                return ended;
+            };
+            Assert.True(game.Dodge(moveEnds));
+            Assert.Equal(0, flying);
+            // the next one, started at once as chooseEnemyToSpecial starts it: it throws one boomerang more
+            gc.getMea().GetComponent<enemyBasic>().stop();
+            gc.getBiu().GetComponent<enemyBasic>().stop();
+            gc.getMea().GetComponent<enemyBScript>().InitSpecialMoveB();
+            Assert.True(game.Dodge(moveEnds));
+            Assert.Equal(0, flying);
+        }
+
+        [Fact]
+        public void BerthasTennisBallIsSmashedOnce()
+        {
+            using var game = new Game();
+            StartWithShield(game, "bertha", "cebol", "0_9,1_8,2_1");
+            tennisScript ball = null;
+            float startX = 0;
+            Assert.True(game.Dodge(() =>
+            {
+                GameObject o = Host.SceneObjects.FirstOrDefault(g => g.name == "TennisBall(Clone)");
+                if (o == null) return false;
+                if (ball == null) { ball = o.GetComponent<tennisScript>(); startX = o.transform.position.x; }
+                return o.transform.position.x > startX;
+            }, 40));
+            Assert.False(ball.IsInvoking("smashBall"));
+        }
+
+        static void StartWithShield(Game game, string left, string right, string missions)
+        {
             game.Saved(d =>
             {
                 Game.Returning(d);
@@ -106,8 +156,6 @@ namespace Tests
                 d.selectedPowerup = (int)PowerupType.shield;
             });
             game.StartRound();
-            Assert.True(game.Dodge(() => game.Screen.Contains("MissionNoticeText: " + mission) || game.Player.isDeath(), 40));
-            Assert.False(game.Player.isDeath());
         }
 
         static GameControllerScript ScoreTwo(Game game)

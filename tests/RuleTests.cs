@@ -58,6 +58,13 @@ namespace Tests
 
             SaveDataManager.data.achievementIndexList[1] = "1_13";
             Assert.Equal(0, missions.FindNextAchievementNotCompleted(1));
+            missions.SkipAchievement(1);
+            Assert.Equal("1_0", SaveDataManager.data.achievementIndexList[1]);
+
+            // only the one just before the current one is left, past the end of the level
+            SaveDataManager.data.achievementIndexList[2] = "2_1";
+            for (int i = 2; i <= 13; i++) missions.SaveAchievementCompleted("2_" + i);
+            Assert.Equal(0, missions.FindNextAchievementNotCompleted(2));
         }
 
         [Fact]
@@ -145,6 +152,16 @@ namespace Tests
             Assert.Equal("HHHFHHHF", Throws(game, 8));
             mea.changeHadokenVars(0, 0, 0.3f, 2);
             Assert.Equal("HFHF", Throws(game, 4));
+        }
+
+        [Fact]
+        public void TheSecondFinishedSpecialMoveBringsTheSlantedSegment()
+        {
+            using var game = new Game();
+            game.Saved(d => { Game.Returning(d); d.powerupStateDict[PowerupType.shield] = PowerupState.bought; d.selectedPowerup = 0; });
+            game.StartRound();
+            Assert.True(game.Dodge(() => game.Controller.getCurrentSegment() == 2, 60));
+            Assert.Contains("FHF", Throws(game, 5));
         }
 
         [Fact]

@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using Xunit;
@@ -80,7 +81,10 @@ namespace Tests
             game.Do("click ShopButton", "click FightersTabButton", "click BerthaButton");
             Assert.Contains("text   PopupText: Unlocked at rank 7", game.Screen);
             Assert.Contains("text   PopupPrice: Unlock for 2", game.Screen);
-            game.Do("click PopupCancelButton", "click ShopCloseButton");
+            game.Do("click PopupCancelButton", "click ShopCloseButton", "click ShopButton");
+            Assert.Contains("button FightersTabButton", game.Screen);
+            Assert.DoesNotContain("BerthaButton", game.Screen);
+            game.Do("click ShopCloseButton");
 
             game.Saved(d => d.UnlockCharacter(CharacterType.cebol));
             game.Do("click ShopButton", "click FightersTabButton", "click CebolButton");
@@ -88,6 +92,8 @@ namespace Tests
             Assert.Equal("cebol", SaveDataManager.data.selectedCharacterRight);
             game.Do("click VSButton");
             Assert.Contains("world  Cebol (240, -52)", game.Screen);
+            var backKeys = typeof(GameControllerScript).GetField("backKeyActionList", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Empty((System.Collections.IList)backKeys.GetValue(game.Controller));
             game.Do("wait 2.5");
             Assert.DoesNotContain("StartButton", game.Screen);
             Assert.True(game.Until(() => game.Screen.Contains("hadoken_duo"), 5));

@@ -199,6 +199,11 @@ namespace UnityEngine
             invokes.RemoveAll(i => ReferenceEquals(i.target, target) && (method == null || i.method == method));
         }
 
+        internal static bool IsInvoking(MonoBehaviour target, string method)
+        {
+            return invokes.Any(i => ReferenceEquals(i.target, target) && i.method == method);
+        }
+
         // Invokes go on while the object is inactive, as in Unity; a destroyed object drops them.
         static void RunInvokes()
         {

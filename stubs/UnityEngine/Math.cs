@@ -85,6 +85,8 @@ namespace UnityEngine
         public static int Clamp(int v, int min, int max) { return v < min ? min : v > max ? max : v; }
         public static float Clamp01(float v) { return v < 0 ? 0 : v > 1 ? 1 : v; }
         public static float Sign(float f) { return f >= 0 ? 1 : -1; }
+        /// <summary>Equal within a millionth of the larger value (or a few of the smallest floats near zero).</summary>
+        public static bool Approximately(float a, float b) { return Math.Abs(a - b) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), float.Epsilon * 8); }
         public static float Sin(float f) { return (float)Math.Sin(f); }
         public static float Cos(float f) { return (float)Math.Cos(f); }
         public static float Lerp(float a, float b, float t) { return a + (b - a) * Clamp01(t); }
