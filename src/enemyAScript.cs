@@ -236,7 +236,7 @@ public class enemyAScript : enemyBasic {
 		if(special2seq[special2cnt] == 1){
 			for(int c = 0; c<3; c++){
 				Vector2 tempv2 = new Vector2 (transform.position.x - 60f, transform.position.y-50f+c*20);
-                Transform trans = (Transform)Instantiate(projectileSpecial2, tempv2, Quaternion.identity);
+                Transform trans = Instantiate(projectileSpecial2, tempv2, Quaternion.identity);
                 GameObject go = trans.gameObject;
 
                 go.GetComponent<projectileScript>().freeze();
@@ -254,7 +254,7 @@ public class enemyAScript : enemyBasic {
                 Vector2 tempv2 = new Vector2 (transform.position.x - 60f, transform.position.y-50f+c*20);
 				if(c<2){
 					projectiletypeholder = 3;
-					Transform trans = (Transform)Instantiate(projectileSpecial2, tempv2, Quaternion.identity);
+					Transform trans = Instantiate(projectileSpecial2, tempv2, Quaternion.identity);
                     GameObject go = trans.gameObject;
                     go.GetComponent<projectileScript>().freeze();
 
@@ -268,7 +268,7 @@ public class enemyAScript : enemyBasic {
 				}else{
 					projectiletypeholder = 2;
 
-					Transform trans = (Transform)Instantiate(projectileSoft, tempv2, Quaternion.identity);
+					Transform trans = Instantiate(projectileSoft, tempv2, Quaternion.identity);
                     GameObject go = trans.gameObject;
                     go.GetComponent<projectileScript>().freeze();
 
@@ -282,7 +282,7 @@ public class enemyAScript : enemyBasic {
                 Vector2 tempv2 = new Vector2(transform.position.x - 60f, transform.position.y - 50f + c * 20);
                 if (c < 4){
 					projectiletypeholder = 3;
-					Transform trans = (Transform)Instantiate(projectileSpecial2, tempv2, Quaternion.identity);
+					Transform trans = Instantiate(projectileSpecial2, tempv2, Quaternion.identity);
                     GameObject go = trans.gameObject;
                     go.GetComponent<projectileScript>().freeze();
 
@@ -296,7 +296,7 @@ public class enemyAScript : enemyBasic {
 				}else{
 					projectiletypeholder = 2;
 
-					Transform trans = (Transform)Instantiate(projectileSoft, tempv2, Quaternion.identity);
+					Transform trans = Instantiate(projectileSoft, tempv2, Quaternion.identity);
                     GameObject go = trans.gameObject;
                     go.GetComponent<projectileScript>().freeze();
 
@@ -309,7 +309,7 @@ public class enemyAScript : enemyBasic {
 			for(int c = 0; c<6; c++){
                 Vector2 tempv2 = new Vector2(transform.position.x - 60f, transform.position.y - 50f + c * 20);
                 if (c == 2 || c == 3 || c == 4){
-					Transform trans = (Transform)Instantiate(projectileSoft, tempv2, Quaternion.identity);
+					Transform trans = Instantiate(projectileSoft, tempv2, Quaternion.identity);
 					projectiletypeholder = 2;
                     GameObject go = trans.gameObject;
 
@@ -320,7 +320,7 @@ public class enemyAScript : enemyBasic {
 					bulletholder[c] = go;
 				}else{
 
-					Transform trans = (Transform)Instantiate(projectileSpecial2, tempv2, Quaternion.identity);
+					Transform trans = Instantiate(projectileSpecial2, tempv2, Quaternion.identity);
 					projectiletypeholder = 3;
                     GameObject go = trans.gameObject;
                     go.GetComponent<projectileScript>().freeze();

@@ -29,7 +29,7 @@ public class enemyBScript : enemyBasic
 	// Use this for initialization
 	void Start ()
 	{
-		explodepos = (Vector2)transform.position;
+		explodepos = transform.position;
 		explodecnt = Random.Range(0,2);
 		anim = GetComponent <tk2dSpriteAnimator> (); 
 		gamecontroller = GameObject.FindGameObjectWithTag("GameController");
@@ -112,13 +112,13 @@ public class enemyBScript : enemyBasic
 		Vector2 objpos = new Vector2 (transform.position.x+15f,lasthadoky);
 		if(paglinding)
 		{
-			Instantiate(parImpactMea,(Vector3) objpos,Quaternion.identity);
+			Instantiate(parImpactMea,objpos,Quaternion.identity);
 		}else{
 			if(gamecontroller.GetComponent<GameControllerScript>().getEnemyRight().GetComponent<enemyBasic>().getEnemyName()=="duo")
 			{
-				Instantiate(parImpactDuo,(Vector3) objpos,Quaternion.identity);
+				Instantiate(parImpactDuo,objpos,Quaternion.identity);
 			}else{
-				Instantiate(parImpact,(Vector3) objpos,Quaternion.identity);
+				Instantiate(parImpact,objpos,Quaternion.identity);
 			}
 		}
 	}
@@ -126,7 +126,7 @@ public class enemyBScript : enemyBasic
 	public void addImpactSoft()
 	{
 		Vector2 objpos = new Vector2 (transform.position.x+15f,lasthadoky);
-		Instantiate(particleImpactSoft,(Vector3) objpos,Quaternion.identity);
+		Instantiate(particleImpactSoft,objpos,Quaternion.identity);
 	}
 
 	void doIdle()
@@ -173,10 +173,10 @@ public class enemyBScript : enemyBasic
 		anim.Resume();
 		audioscript.playSound("kickBoomerang");
 		Vector2 boomerangpos = new Vector2(transform.position.x+30f,transform.position.y-15f);
-		Transform boomerangObj = (Transform)Instantiate(boomerang,(Vector3)boomerangpos,Quaternion.identity);
+		Transform boomerangObj = Instantiate(boomerang,boomerangpos,Quaternion.identity);
 		GameObject boomerangObjclone = boomerangObj.gameObject;
 		boomerangholder[explodecnt]=boomerangObjclone;
-		Instantiate(particleLempar,(Vector3) boomerangpos,Quaternion.identity);
+		Instantiate(particleLempar,boomerangpos,Quaternion.identity);
 		explodecnt++;
 	}
 	void callBoomerangBack()
@@ -293,7 +293,7 @@ public class enemyBScript : enemyBasic
 			anim.Play("mea_posedown");
 		}
 		explodepos = new Vector2 (transform.position.x+30f,transform.position.y-15f+randomy*35);
-		Instantiate(lineholder,(Vector3) explodepos,Quaternion.identity);
+		Instantiate(lineholder,explodepos,Quaternion.identity);
 	}
 	void drawLaser()
 	{
@@ -320,7 +320,7 @@ public class enemyBScript : enemyBasic
 			}else{
 				explodepos.x-=12f;
 			}
-			Transform nextParticle = (Transform)Instantiate(laserparticle,(Vector3) explodepos,Quaternion.identity);
+			Transform nextParticle = Instantiate(laserparticle,explodepos,Quaternion.identity);
 			tk2dSpriteAnimator objanimator = nextParticle.gameObject.GetComponent<tk2dSpriteAnimator>();
 			if(i==0)
 			{
@@ -358,12 +358,12 @@ public class enemyBScript : enemyBasic
 		gamecontroller.GetComponent<GameControllerScript>().zoomCamera(1f);
 		gamecontroller.GetComponent<GameControllerScript>().lerpCamera(0);
 		explodepos = new Vector2 (explodepos.x+45f,transform.position.y-15f+randomy*55);
-		Instantiate(laserparticle,(Vector3) explodepos,Quaternion.identity);
+		Instantiate(laserparticle,explodepos,Quaternion.identity);
 		explodecnt++;
 		if(explodecnt>15)
 		{
 			explodecnt=0;
-			explodepos = (Vector2)transform.position;
+			explodepos = transform.position;
 			CancelInvoke("addLinearExplosion");
 			gamecontroller.GetComponent<GameControllerScript>().specialMoveComplete();
 

@@ -250,10 +250,10 @@ public class enemyBasic : MonoBehaviour
 			}
 		}
 		
-		Transform projectileObj = (Transform)Instantiate(projectile,(Vector3)projectilepos,Quaternion.identity);
+		Transform projectileObj = Instantiate(projectile,projectilepos,Quaternion.identity);
 		GameObject projectileObjclone = projectileObj.gameObject;
 		projectileObjclone.GetComponent<projectileScript>().setProjectileType(1);
-		Instantiate(particleLempar,(Vector3) projectilepos,Quaternion.identity);
+		Instantiate(particleLempar,projectilepos,Quaternion.identity);
 	}
 
 
@@ -282,7 +282,7 @@ public class enemyBasic : MonoBehaviour
 			}
 		}
 		
-		Transform projectileObj = (Transform)Instantiate(projectileSoft,(Vector3)projectilepos,Quaternion.identity);
+		Transform projectileObj = Instantiate(projectileSoft,projectilepos,Quaternion.identity);
 		GameObject projectileObjclone = projectileObj.gameObject;
 		projectileObjclone.GetComponent<projectileScript>().setProjectileType(2);
 		if(segmentnow%3==0)//kalo bs perempuan kenanya dload
