@@ -1643,16 +1643,16 @@ public class GameControllerScript : MonoBehaviour {
 		randgulali = 127+UnityEngine.Random.Range(0, 3);
 		if(randgulali == 129) randgulali = 0;
 		
-		AudioSource[] aussss = GetComponents<AudioSource>();
+		AudioSource[] audioSources = GetComponents<AudioSource>();
 		if(powerupnow == "multiplier")
 		{
-			aussss[1].clip = bgm2;
-			aussss[1].Play();
+			audioSources[1].clip = bgm2;
+			audioSources[1].Play();
 			bgmplaying = 2;
 		}else if(bgmplaying == 2)
 		{
-			aussss[1].clip = bgm1;
-			aussss[1].Play();
+			audioSources[1].clip = bgm1;
+			audioSources[1].Play();
 			bgmplaying = 1;
 		}
 
