@@ -1980,12 +1980,12 @@ public class GameControllerScript : MonoBehaviour {
 
 	public bool CheckIfCharacterCebolUnlocked()
 	{
-		return SaveDataManager.data.CheckIfCharacterUnlocked(CharacterType.cebol) || getRank() >= 9;
+		return SaveDataManager.data.CheckIfCharacterUnlocked(CharacterType.cebol) || getRank() >= Library.rank_to_unlock_cebol;
 	}
 
 	public bool CheckIfCharacterBerthaUnlocked()
 	{
-		return SaveDataManager.data.CheckIfCharacterUnlocked(CharacterType.bertha) || getRank() >= 7;
+		return SaveDataManager.data.CheckIfCharacterUnlocked(CharacterType.bertha) || getRank() >= Library.rank_to_unlock_bertha;
 	}
 
 	public void BackToTitleFromInGame()

@@ -272,7 +272,7 @@ public class UIManagerScript : MonoBehaviour {
             if (gamecontrollerScript.getCoin() >= shopPopupItemCost && gamecontrollerScript.getCurentPowerup() == null) {
                 Analytics.CustomEvent("useGem", new Dictionary<string, object>
                 {
-                  { "item", ((int)SaveDataManager.data.powerupStateDict[selectedPowerupType] == 0 ? "unlockPowerup_"+selectedPowerupType.ToString() : "buyPowerup_"+selectedPowerupType.ToString())}
+                  { "item", (SaveDataManager.data.powerupStateDict[selectedPowerupType] == PowerupState.locked ? "unlockPowerup_"+selectedPowerupType.ToString() : "buyPowerup_"+selectedPowerupType.ToString())}
                 });
                 gamecontrollerScript.addCoin(-shopPopupItemCost);
                 SaveDataManager.data.powerupStateDict[selectedPowerupType] = PowerupState.bought;
@@ -431,7 +431,7 @@ public class UIManagerScript : MonoBehaviour {
             gamecontroller.GetComponent<GameControllerScript>().addCoin(30);
 
         }
-        if (getCurRank == 7)
+        if (getCurRank == Library.rank_to_unlock_bertha)
         {
             rewardText.GetComponent<Text>().text = "New fighter unlocked!";
             coinSprite.gameObject.SetActive(false);
@@ -444,7 +444,7 @@ public class UIManagerScript : MonoBehaviour {
 
             gamecontroller.GetComponent<GameControllerScript>().addCoin(40);
         }
-        if (getCurRank == 9)
+        if (getCurRank == Library.rank_to_unlock_cebol)
         {
             rewardText.GetComponent<Text>().text = "New fighter unlocked!";
             coinSprite.gameObject.SetActive(false);
@@ -457,7 +457,7 @@ public class UIManagerScript : MonoBehaviour {
 
             gamecontroller.GetComponent<GameControllerScript>().addCoin(55);
         }
-        if (getCurRank == 11) {
+        if (getCurRank == Library.rank_to_unlock_bg) {
             rewardText.GetComponent<Text>().text = "New Background Unlocked!";
             coinSprite.gameObject.SetActive(false);
         }
