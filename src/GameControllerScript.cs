@@ -180,7 +180,6 @@ public class GameControllerScript : MonoBehaviour {
 		
 		camscript = cam.GetComponent<tk2dCamera>();
 		scoreui = GameObject.FindGameObjectWithTag("ScoreUI");
-		Text scoree = scoreui.GetComponent<Text>();
 		
 		scorefontpos = scoreui.transform.position;
 		nicehud.GetComponent<Renderer>().enabled = false;
@@ -1495,7 +1494,6 @@ public class GameControllerScript : MonoBehaviour {
 	
 	public void tweenGameOver()
 	{
-		GameObject achieveanimheader = GameObject.FindGameObjectWithTag("AchievementHeader");
 		iTween.MoveTo(gameoverholder, iTween.Hash("y", 300 ,"time", 0.7f, "easetype", "linear"));
 		iTween.MoveTo(gameoverholder, iTween.Hash("y", 320 ,"time", 0.1f, "delay", 0.7f, "easetype", "linear"));
 		iTween.MoveTo(gameoverholder, iTween.Hash("y", 300 ,"time", 0.1f, "delay", 0.8f, "easetype", "linear"));

@@ -343,8 +343,6 @@ public class UIManagerScript : MonoBehaviour {
         else {
             if (gamecontrollerScript.isAchieveProcessDone()) {
                 PlaySound("transition");
-                GameObject achievementHeader;
-                achievementHeader = GameObject.FindGameObjectWithTag("AchievementHeader");
                 if (gameover_state == "achievement") {
                     gameover_state = "gameover";
                     achievement_backBtn.image.sprite = achievement_back_img[1];
@@ -507,7 +505,6 @@ public class UIManagerScript : MonoBehaviour {
         popup.SetActive(false);
         blackscreen.SetActive(false);
 
-        int idx = gamecontroller.GetComponent<GameControllerScript>().getAchievementIdxHolder();
         gamecontroller.GetComponent<GameControllerScript>().achieveComplete();
     }
 
@@ -883,7 +880,6 @@ public class UIManagerScript : MonoBehaviour {
     }
     public void MuteSFXBtnDown() {
         GameObject gameController = GameObject.FindGameObjectWithTag("GameController");
-        GameObject[] buttonshud = GameObject.FindGameObjectsWithTag("buttonHUD");
         bool mutesfx = gameController.GetComponent<GameControllerScript>().getMuteSFX();
         mutesfx = !mutesfx;
         gameController.GetComponent<GameControllerScript>().setMuteSFX(mutesfx);
@@ -924,7 +920,6 @@ public class UIManagerScript : MonoBehaviour {
 
     public void OpenShop() {
         PlaySound("click");
-        GameObject gameoverholder = GameObject.FindGameObjectWithTag("GameOver");
         shopManager.Open();
         gamecontrollerScript.updateCoin();
     }

@@ -18,8 +18,6 @@ public class UIShopBackgroundButtonController : UIShopButtonController
 
     public void InitSprite()
     {
-        BackgroundAvaibilityState backgroundAvaibilityState = SaveDataManager.data.backgroundAvaibilityDict[data.backgroundType];
-
         SpriteState spriteState = button.spriteState;
         if (SaveDataManager.data.CheckIfBackgroundUnlocked(data.backgroundType))
         {
