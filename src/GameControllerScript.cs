@@ -1448,7 +1448,7 @@ public class GameControllerScript : MonoBehaviour {
 
 			if(updateAchievementSkipButton)
 			{
-				if (achManager.CheckIfAllAchievementCompleted(level))
+				if (achManager.CheckIfNotAllAchievementCompleted(level))
 				{
 					uiManager.SetAchievementSkipButtonVisibility(level, true);
 				}
@@ -1470,7 +1470,7 @@ public class GameControllerScript : MonoBehaviour {
 	{
 		for (int i = uiManager.achievement_skipBtn.Length - 1; i >= 0; i--)
 		{
-			if (Instance.achManager.CheckIfAllAchievementCompleted(i))
+			if (Instance.achManager.CheckIfNotAllAchievementCompleted(i))
 			{
 				Instance.uiManager.SetAchievementSkipButtonVisibility(i, true);
 			}

@@ -147,16 +147,16 @@ public class achievementManager {
 		return count;
 	}
 
-    public void getAchievementLevelAndIndex(string idxString, out int achievementLevel, out int achievementID)
+    public void getAchievementLevelAndIndex(string idxString, out int achievementLevel, out int achievementIndex)
     {
         achievementLevel = int.Parse(idxString.Substring(0, 1));
         if(idxString.Length > 3)
         {
-            achievementID = int.Parse(idxString.Substring(2, 2));
+            achievementIndex = int.Parse(idxString.Substring(2, 2));
         }
         else
         {
-            achievementID = int.Parse(idxString.Substring(2, 1));
+            achievementIndex = int.Parse(idxString.Substring(2, 1));
         }
     }
     
@@ -166,7 +166,7 @@ public class achievementManager {
         getAchievementScript(SaveDataManager.data.achievementIndexList[level]).slideAchievement();
     }
     
-    public bool CheckIfAllAchievementCompleted(int level)
+    public bool CheckIfNotAllAchievementCompleted(int level)
     {
         return FindNextAchievementNotCompleted(level) >= 0;
     }
@@ -176,25 +176,25 @@ public class achievementManager {
         List<achievementScript> currentLevel = achievement_list[level];
         achievementScript ach;
         int achievementCount = currentLevel.Count;
-        int achievementID;
+        int achievementIndex;
 
         int achLevel;
-        getAchievementLevelAndIndex(SaveDataManager.data.achievementIndexList[level], out achLevel, out achievementID);
+        getAchievementLevelAndIndex(SaveDataManager.data.achievementIndexList[level], out achLevel, out achievementIndex);
             
         //iterate over the following achievements, skipping the current one
         for(int i = 1; i < achievementCount; ++i)
         {
-            ++achievementID;
-            if(achievementID >= achievementCount)
+            ++achievementIndex;
+            if(achievementIndex >= achievementCount)
             {
-                achievementID -= achievementCount;
+                achievementIndex -= achievementCount;
             }
             
-            ach = currentLevel[achievementID];
+            ach = currentLevel[achievementIndex];
             
             if(ach.getAchievementTag() != Tag.none && !CheckIfAchievementCompleted(ach.getAchievementID()))
             {
-                return achievementID;
+                return achievementIndex;
             }
         }
         return -1;
