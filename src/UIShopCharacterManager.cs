@@ -105,13 +105,13 @@ public class UIShopCharacterManager : MonoBehaviour
 
     public void SelectCharLeft(string charid)
     {
-        bool validButtonDown = true;
+        bool invalidButtonDown = true;
         if (charid == "mea")
         {
             charPortraitLeft.sprite = charMeaButton.characterData.portraitSprite;
             GameControllerScript.Instance.uiManager.cutinleft.GetComponent<tk2dSprite>().spriteId = 97;
             charNameLeft.sprite = charMeaButton.characterData.nameSprite;
-            validButtonDown = false;
+            invalidButtonDown = false;
         }
         else if (charid == "bertha")
         {
@@ -120,7 +120,7 @@ public class UIShopCharacterManager : MonoBehaviour
                 charPortraitLeft.sprite = charBerthaButton.characterData.portraitSprite;
                 GameControllerScript.Instance.uiManager.cutinleft.GetComponent<tk2dSprite>().spriteId = 304; //#hardcoded untuk ganti portrait pakai character di cut in
                 charNameLeft.sprite = charBerthaButton.characterData.nameSprite;
-                validButtonDown = false;
+                invalidButtonDown = false;
             }
             else
             {
@@ -130,7 +130,7 @@ public class UIShopCharacterManager : MonoBehaviour
             }
         }
 
-        if (validButtonDown == false)
+        if (invalidButtonDown == false)
         {
             SaveDataManager.data.selectedCharacterLeft = charid;
 
@@ -154,13 +154,13 @@ public class UIShopCharacterManager : MonoBehaviour
 
     public void SelectCharRight(string charid)
     {
-        bool validButtonDown = true;
+        bool invalidButtonDown = true;
         if (charid == "biu")
         {
             charPortraitRight.sprite = charBiuButton.characterData.portraitSprite;
             GameControllerScript.Instance.uiManager.cutinright.GetComponent<tk2dSprite>().spriteId = 108;
             charNameRight.sprite = charBiuButton.characterData.nameSprite;
-            validButtonDown = false;
+            invalidButtonDown = false;
         }
 
         if (charid == "cebol")
@@ -170,7 +170,7 @@ public class UIShopCharacterManager : MonoBehaviour
                 charPortraitRight.sprite = charCebolButton.characterData.portraitSprite;
                 GameControllerScript.Instance.uiManager.cutinright.GetComponent<tk2dSprite>().spriteId = 303; //#hardcoded untuk ganti portrait pakai character di cut in
                 charNameRight.sprite = charCebolButton.characterData.nameSprite;
-                validButtonDown = false;
+                invalidButtonDown = false;
             }
             else
             {
@@ -180,7 +180,7 @@ public class UIShopCharacterManager : MonoBehaviour
             }
         }
 
-        if (validButtonDown == false)
+        if (invalidButtonDown == false)
         {
             SaveDataManager.data.selectedCharacterRight = charid;
 
